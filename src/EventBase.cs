@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty base type with no members.
+/// </summary>
+public class EventBase
+{
+
+}
