@@ -56,11 +56,6 @@ public enum SoundEffects
     Death = 9,
 }
 
-public enum StateType
-{
-    GameState = 0,
-}
-
 public enum ToolAniType
 {
     HeartAni = 0,
@@ -70,4 +65,20 @@ public enum ToolAniType
 public enum UpdateScoreType
 {
     common = 0,
+}
+
+/// <summary>
+/// Game states as ints; 1 is the playing state.
+/// </summary>
+public class GameState
+{
+    public const int Enter = 1;
+}
+
+/// <summary>
+/// UIManager.ShowHidePanel tween modes; 1 is the position tween.
+/// </summary>
+public class InPanelHideWay
+{
+    public const int hideBottom = 1;
 }

@@ -105,7 +105,7 @@ public class PlayerController1 : MonoBehaviour
     private bool isNeedCheckGenerate = false;
 
     /// <summary>
-    /// Cached copy of the controller's state, refreshed only on EnterGameScene; 0 and 2 both block
+    /// Cached copy of the controller's state, refreshed on each GameState change; 0 and 2 both block
     /// input and collisions, and 2 is set on death.
     /// </summary>
     private int gameState;
@@ -978,7 +978,7 @@ public class PlayerController1 : MonoBehaviour
     {
         switch (type)
         {
-            case StateType.EnterGameScene:
+            case StateType.GameState:
                 gameState = GameController.Instance.GameState;
                 break;
             default:

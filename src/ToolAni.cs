@@ -13,7 +13,7 @@ public class ToolAni : MonoBehaviour {
     /// Heart pickups pulse; every other kind shakes.
     /// </summary>
     void Start () {
-        if (anitype == ToolAniType.heart)
+        if (anitype == ToolAniType.HeartAni)
         {
             HeartAni();
         }
