@@ -232,6 +232,7 @@ public class GameData : MonoBehaviour {
         set
         {
             isCanPlayBgm = value;
+            SaveMusicData();
             if (GameDataChangeEvent!=null)
             {
                 GameDataChangeEvent(GameDataType.Music);
@@ -250,6 +251,7 @@ public class GameData : MonoBehaviour {
         set
         {
             isCanPlaySounEffect = value;
+            SaveMusicData();
             if (GameDataChangeEvent != null)
             {
                 GameDataChangeEvent(GameDataType.Sound);
@@ -268,6 +270,7 @@ public class GameData : MonoBehaviour {
         set
         {
             isCanShake = value;
+            SaveMusicData();
             if (GameDataChangeEvent != null)
             {
                 GameDataChangeEvent(GameDataType.Shake);

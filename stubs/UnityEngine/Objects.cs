@@ -103,9 +103,12 @@ namespace UnityEngine
             return null;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
-            return FindObjectOfType(typeof(T)) as T;
+            return Engine.objects.ToArray()
+                .Where(go => !go.destroyed && (includeInactive || go.activeInHierarchy))
+                .SelectMany(go => go.components.OfType<T>())
+                .ToArray();
         }
     }
 
@@ -178,32 +181,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(type.IsInstanceOfType);
-        }
-
         public T[] GetComponents<T>()
         {
             return components.OfType<T>().ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T own = GetComponent<T>();
-            if (own != null)
-            {
-                return own;
-            }
-            foreach (Transform child in ownTransform)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
         }
 
         public T AddComponent<T>() where T : Component
@@ -239,12 +219,17 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value)
         {
+            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
             bool received = false;
             foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToArray())
             {
                 received |= Engine.Invoke(mb, methodName, value);
             }
-            if (!received)
+            if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
             }
@@ -264,6 +249,12 @@ namespace UnityEngine
             }
             return null;
         }
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1,
     }
 
     public class Component : Object
@@ -300,11 +291,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return owner.GetComponentInChildren<T>();
         }
 
         public void SendMessage(string methodName, object value)
