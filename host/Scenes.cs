@@ -205,7 +205,7 @@ public static class Scenes
 
         GameObject magma = Make("magmatTrans", null);
         magma.tag = "Magmat";
-        magma.transform.position = new Vector3(0, -15, 0);
+        magma.transform.position = new Vector3(0, -9, 0);
         magma.transform.rotation = Quaternion.Euler(0, 0, 180);
         Box(magma, new Vector3(20, 2, 20), true);
 

@@ -13,6 +13,8 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Animator> animators = new List<Animator>();
+        internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static readonly List<Action> nextFrame = new List<Action>();
         internal static int frameCount;
@@ -34,6 +36,8 @@ namespace UnityEngine
             }
             objects.Clear();
             behaviours.Clear();
+            animators.Clear();
+            colliders.Clear();
             pendingDestroy.Clear();
             nextFrame.Clear();
             frameCount = 0;
@@ -96,9 +100,12 @@ namespace UnityEngine
                     Invoke(mb, "Update", null);
                 }
             }
-            foreach (Animator animator in objects.ToArray().Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.GetComponents<Animator>()))
+            foreach (Animator animator in animators.ToArray())
             {
-                animator.Tick(deltaTime);
+                if (!animator.destroyed && animator.gameObject.activeInHierarchy)
+                {
+                    animator.Tick(deltaTime);
+                }
             }
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
@@ -317,6 +324,8 @@ namespace UnityEngine
                 }
                 objects.Remove(go);
                 behaviours.RemoveAll(b => b.owner == go);
+                animators.RemoveAll(a => a.owner == go);
+                colliders.RemoveAll(a => a.owner == go);
             }
             else if (obj is Component c && !(c is Transform))
             {
@@ -331,6 +340,8 @@ namespace UnityEngine
                 }
                 c.owner.components.Remove(c);
                 c.destroyed = true;
+                animators.Remove(c as Animator);
+                colliders.Remove(c as Collider);
             }
         }
 

@@ -210,6 +210,14 @@ namespace UnityEngine
             {
                 Engine.behaviours.Add(mb);
             }
+            if (c is Animator animator)
+            {
+                Engine.animators.Add(animator);
+            }
+            if (c is Collider collider)
+            {
+                Engine.colliders.Add(collider);
+            }
         }
 
         public void SendMessage(string methodName)

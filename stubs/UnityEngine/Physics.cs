@@ -80,10 +80,13 @@ namespace UnityEngine
         {
             min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
             max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+            Vector3 origin = transform.position;
+            Quaternion rotation = transform.rotation;
+            Vector3 scale = transform.lossyScale;
             for (int i = 0; i < 8; i++)
             {
                 Vector3 corner = center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
-                Vector3 p = transform.TransformPoint(corner);
+                Vector3 p = origin + rotation * Vector3.Scale(scale, corner);
                 min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
                 max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
             }
@@ -186,25 +189,22 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            List<Collider> all = Engine.objects.ToArray()
-                .Where(o => !o.destroyed && o.activeInHierarchy)
-                .SelectMany(o => o.GetComponents<Collider>())
-                .Where(c => c.enabled)
-                .ToList();
+            List<Collider> all = Engine.colliders.Where(Live).ToList();
             Dictionary<Collider, (Vector3, Vector3)> boxes = new Dictionary<Collider, (Vector3, Vector3)>();
+            Dictionary<Collider, Rigidbody> bodyOf = new Dictionary<Collider, Rigidbody>();
             foreach (Collider c in all)
             {
                 c.WorldBox(out Vector3 min, out Vector3 max);
                 boxes[c] = (min, max);
+                bodyOf[c] = c.attachedRigidbody;
             }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            List<Collider> bodies = all.Where(c => c.attachedRigidbody != null).ToList();
-            foreach (Collider a in bodies)
+            foreach (Collider a in all.Where(c => bodyOf[c] != null))
             {
-                Rigidbody body = a.attachedRigidbody;
+                Rigidbody body = bodyOf[a];
                 foreach (Collider b in all)
                 {
-                    if (a != b && b.attachedRigidbody != body && Overlap(boxes[a], boxes[b]))
+                    if (a != b && bodyOf[b] != body && Overlap(boxes[a], boxes[b]))
                     {
                         now.Add(Key(a, b));
                     }
