@@ -316,9 +316,9 @@ public class GeneratePath : MonoBehaviour
             return toolCombineList[7];
         }
 
-        // Once toolSpaceNum combinations have been placed in a row, one piece is left without any,
-        // and then the count starts over.
-        if (currentToolSpaceNum == toolSpaceNum) {
+        // Once toolSpaceNum combinations have been placed in a row (combination 7 can push the count
+        // past it), one piece is left without any, and then the count starts over.
+        if (currentToolSpaceNum >= toolSpaceNum) {
             currentToolSpaceNum = 0;
             return null;
         }
