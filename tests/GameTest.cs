@@ -22,10 +22,10 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Starts the program again on the same saved data. Seed 56 lays every pickup but the heart
-    /// into the first groups of road, seed 54 every pickup but the dash.
+    /// Starts the program again on the same saved data. Seed 298 lays every pickup but the heart
+    /// into the first group of road that carries them.
     /// </summary>
-    protected void Launch(int seed = 56)
+    protected void Launch(int seed = 298)
     {
         Host = new GameHost(Folder);
         Host.Launch();
@@ -40,6 +40,14 @@ public abstract class GameTest : IDisposable
             Host.Execute(command);
         }
         return output.ToString();
+    }
+
+    /// <summary>
+    /// What was printed since the last Run began.
+    /// </summary>
+    protected string Output
+    {
+        get { return output.ToString(); }
     }
 
     /// <summary>

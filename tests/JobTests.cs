@@ -319,11 +319,9 @@ public class JobTests : GameTest
     [Fact]
     public void Job21PublicCallsWorkAsTheGameUsesThem()
     {
+        // FindChildByName, MakeList, GetTextData, Triangulate.Edge and the catalogue managers have
+        // their own tests in HelperTests and PartTests.
         Run("wait 3.5");
-        Transform panel = Obj("MainPanel").transform;
-        Assert.Same(Obj("caltimeShowLabel").transform, StringManager.FindChildByName(panel, "caltimeShowLabel"));
-        Assert.Equal(new[] { 3, 1, 2 }, UnityHelper.MakeList("3/1/2"));
-        Assert.Same(LanguageData.EnglishDataArray, LanguageData.GetTextData("en"));
         MyEventArgs received = null;
         EventSender.Instance.SkinSelectEvent += (sender, e) => received = (MyEventArgs)e;
         EventSender.Instance.TriggerSkinSelectEvent(this, new MyEventArgs(4, "rope"));
@@ -331,9 +329,7 @@ public class JobTests : GameTest
         Assert.Equal("rope", received.Message);
         Assert.Contains("<ShopDatas>", ResourcesManager.Instance.GetDataAsset("ShopData").text);
         Assert.Null(ResourcesManager.Instance.GetTex("bg1"));
-        Assert.Equal("speed001", DataManager.m_ShopDataManager.GetData(1, 0).Iap);
-        Assert.Equal(9, DataManager.m_RopeDataManager.GetData(1, 9).ID);
-        Assert.Equal(6, Triangulate.Edge(new[] { Vector3.zero, Vector3.right, Vector3.one, Vector3.up }).Length);
+        Assert.Contains("资源加载错误：Tex/bg1", Output);
         LoadSceneManager.Instance.LoadSceneDirect(1);
         GameObject oldPlayer = Obj("player");
         Run("wait 0.1");

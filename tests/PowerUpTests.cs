@@ -82,9 +82,10 @@ public class PowerUpTests : GameTest
     [Fact]
     public void ThreeHeartsFillTheHudHideHeartsAheadAndAreSpentOnHazards()
     {
-        Launch(54);
         StartRun();
         GameObject life = GeneratePath.Instance.obstacle_list[0];
+        GeneratePath.Instance.GenerateGroupPath();
+        GeneratePath.Instance.GenerateGroupPath();
         ToolCombineItem[] combinations = Obj("pathManagerAllTrans").GetComponentsInChildren()
             .Select(t => t.GetComponent<ToolCombineItem>()).Where(c => c != null && c.transform.GetChild(0).childCount == 0).Take(4).ToArray();
         foreach (ToolCombineItem combination in combinations)

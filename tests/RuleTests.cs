@@ -90,13 +90,14 @@ public class RuleTests : GameTest
     [Fact]
     public void GeneratePathPlacesNoHeartOnceHeartsAreFull()
     {
+        Launch(243);
         Run("wait 4.6");
         for (int i = 0; i < 6; i++)
         {
             GeneratePath.Instance.GenerateGroupPath();
         }
         Assert.Contains(Obj("pathManagerAllTrans").GetComponentsInTree(), t => t.tag == "Life");
-        Launch();
+        Launch(243);
         Run("wait 3.4");
         GeneratePath.Instance.SetHeartBoolValue(true);
         Run("wait 1.2");
