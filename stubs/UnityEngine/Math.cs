@@ -56,13 +56,12 @@ namespace UnityEngine
         public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-        public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 
         public Vector3 normalized
         {
             get
             {
-                float m = magnitude;
+                float m = (float)Math.Sqrt(sqrMagnitude);
                 return m > 1e-5f ? this * (1f / m) : zero;
             }
         }

@@ -113,8 +113,6 @@ namespace UnityEngine
 
     public class ConstantForce : Behaviour
     {
-        public Vector3 force;
-        public Vector3 relativeForce;
     }
 
     public class Collision

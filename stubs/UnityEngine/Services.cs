@@ -14,7 +14,6 @@ namespace UnityEngine
         private static float frameDelta;
 
         public static float deltaTime { get { return frameDelta; } }
-        public static float time { get { return (float)exactTime; } }
 
         internal static void Advance(float delta)
         {
