@@ -75,9 +75,7 @@ public static class Scenes
 
     private static void BuildShopPanel(Transform ui)
     {
-        GameObject panel = Panel("ShopPanel", ui);
-        Tween<TweenScale>(panel);
-        Make("BtnReturn", panel.transform);
+        GameObject panel = ScalingPanel("ShopPanel", ui);
         ShopPanel shop = panel.AddComponent<ShopPanel>();
         shop.coinNumlb = Label("coinNumlb", panel.transform);
         shop.itemParentGrid = Make("itemParentGrid", panel.transform).AddComponent<UIGrid>();
@@ -94,9 +92,7 @@ public static class Scenes
 
     private static void BuildSkinPanel(Transform ui)
     {
-        GameObject panel = Panel("SkinPanel", ui);
-        Tween<TweenScale>(panel);
-        Make("BtnReturn", panel.transform);
+        GameObject panel = ScalingPanel("SkinPanel", ui);
         SkinPanel skin = panel.AddComponent<SkinPanel>();
         skin.coinNumlb = Label("coinNumlb", panel.transform);
         skin.clothSp = Sprite("clothSp", panel.transform, string.Empty);
@@ -484,6 +480,17 @@ public static class Scenes
     {
         GameObject panel = Make(name, ui, false);
         panel.AddComponent<UIPanel>();
+        return panel;
+    }
+
+    /// <summary>
+    /// A panel that scales in, with the return button UIManager hides while it does.
+    /// </summary>
+    private static GameObject ScalingPanel(string name, Transform ui)
+    {
+        GameObject panel = Panel(name, ui);
+        Tween<TweenScale>(panel);
+        Make("BtnReturn", panel.transform);
         return panel;
     }
 

@@ -53,7 +53,7 @@ public class PartTests : IDisposable
         GameObject first = Child("first", root);
         GameObject deep = Child("target", Child("middle", first));
         Child("target", root);
-        GameObject same = Child("same", Child("same", root).gameObject);
+        GameObject same = Child("same", Child("same", root));
         Assert.Same(deep.transform, StringManager.FindChildByName(root.transform, "target"));
         Assert.Same(same.transform.parent, StringManager.FindChildByName(root.transform, "same"));
         Assert.Null(StringManager.FindChildByName(root.transform, "missing"));

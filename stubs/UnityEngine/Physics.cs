@@ -124,9 +124,6 @@ namespace UnityEngine
             this.other = other;
         }
 
-        public Collider collider { get { return other; } }
-        public GameObject gameObject { get { return other.gameObject; } }
-
         /// <summary>
         /// The body's transform when the other collider has one, else the collider's.
         /// </summary>
