@@ -351,7 +351,9 @@ public static class Scenes
     {
         GameObject tool = Make(tag, prefabs);
         tool.tag = tag;
-        Box(tool, Vector3.one, true);
+        // The heart's pulse scales it up to 3.5 times (5.25 across), so its box is that much
+        // smaller: at the pulse's top it is as big as the other pickups' and stays clear of the player.
+        Box(tool, animation == ToolAniType.HeartAni ? Vector3.one / 3.5f : Vector3.one, true);
         if (tag != "Tool_Bomb" && tag != "Tool_portal")
         {
             tool.AddComponent<ToolAni>().anitype = animation;
@@ -359,6 +361,11 @@ public static class Scenes
         for (int i = 0; i < children; i++)
         {
             Make("effect" + i, tool.transform, false);
+        }
+        if (tag == "Tool_acce" || tag == "Tool_Dun" || tag == "Tool_Magnet")
+        {
+            // The visual that a taken pickup shows and leaves behind shakes once it is switched on.
+            tool.transform.GetChild(1).gameObject.AddComponent<ShakeAni>();
         }
         return tool;
     }
@@ -449,6 +456,8 @@ public static class Scenes
         controller.standEffect = Make("standEffect", player.transform);
 
         controller.exploreGold2Effect = Make("exploreGold2Effect", prefabs);
+        controller.exploreGold2Effect.AddComponent<Rigidbody>();
+        controller.exploreGold2Effect.AddComponent<ExploreAni>();
         controller.toolDoorDownPrefab = Make("toolDoorDownPrefab", prefabs);
         controller.coinAniPrefab = Make("coinAniPrefab", prefabs);
         controller.coinAniPrefab.AddComponent<CoinAni>();

@@ -107,6 +107,7 @@ public class JobTests : GameTest
         Assert.NotNull(GameObject.Find("coinAniPrefab(Clone)"));
         Run("touch Gold2");
         Assert.True(Get<Rigidbody>("player").velocity.z < 0);
+        Assert.Contains("nothing is named", Run("wait 0.7", "find exploreGold2Effect(Clone)"));
         Run("touch Thorn", "wait 2");
         Assert.Contains("coinNumlabel: \"+2\"", Run("show"));
     }

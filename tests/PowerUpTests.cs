@@ -92,7 +92,8 @@ public class PowerUpTests : GameTest
         {
             combination.InitTool(life, 1);
         }
-        Run("wait 0.1");
+        Run("down", "wait 5", "up");
+        Assert.DoesNotContain(Obj("containerList0").transform.Cast<Transform>(), t => t.name == "heartObj(Clone)");
         for (int i = 0; i < 3; i++)
         {
             Run("touch Life", "wait 0.2");
