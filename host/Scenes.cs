@@ -144,9 +144,7 @@ public static class Scenes
 
     private static void BuildInGamePanel(Transform ui)
     {
-        GameObject panel = Panel("InGamePanel", ui);
-        TweenPosition slide = Tween<TweenPosition>(panel);
-        slide.from = new Vector3(0, -200, 0);
+        GameObject panel = SlidingPanel("InGamePanel", ui, -200);
         InGamePanel hud = panel.AddComponent<InGamePanel>();
         hud.scoreLabel = Label("scoreLabel", panel.transform);
         hud.coinLabel = Label("coinLabel", panel.transform);
@@ -179,9 +177,7 @@ public static class Scenes
 
     private static void BuildOverPanel(Transform ui)
     {
-        GameObject panel = Panel("OverPanel", ui);
-        TweenPosition slide = Tween<TweenPosition>(panel);
-        slide.from = new Vector3(0, -600, 0);
+        GameObject panel = SlidingPanel("OverPanel", ui, -600);
         OverPanel over = panel.AddComponent<OverPanel>();
         over.scoreLabel = Label("scoreLabel", panel.transform);
         over.isNewLabel = Sprite("isNewLabel", panel.transform, "overPanel_new");
@@ -500,6 +496,16 @@ public static class Scenes
         GameObject panel = Panel(name, ui);
         Tween<TweenScale>(panel);
         Make("BtnReturn", panel.transform);
+        return panel;
+    }
+
+    /// <summary>
+    /// A panel that slides in from below, from the given height.
+    /// </summary>
+    private static GameObject SlidingPanel(string name, Transform ui, float fromY)
+    {
+        GameObject panel = Panel(name, ui);
+        Tween<TweenPosition>(panel).from = new Vector3(0, fromY, 0);
         return panel;
     }
 
