@@ -56,9 +56,14 @@ public class AudioManager : MonoBehaviour
 
     public void Awake()
     {
+        // Kept alive across scene loads, so the copy that a reloaded scene brings is destroyed and
+        // Instance keeps pointing to the first one.
+        if (Instance != null && Instance != this)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
         Instance = this;
-        // Kept alive across scene loads, so loading another scene that has the same object creates
-        // a second instance, and Instance then points to the newer one.
         DontDestroyOnLoad(this.gameObject);
     }
 
@@ -225,9 +230,8 @@ public class AudioManager : MonoBehaviour
     //播放特殊BGM<风井  岩浆>
     public void PlaySpecialBGM(SoundEffects soundEffect, bool playState)
     {
-        // Pausing is also skipped while sound is off, so a loop that was already playing keeps
-        // going until sound is turned back on.
-        if (!isCanPlaySound)
+        // Only starting is skipped while sound is off; pausing always goes through.
+        if (!isCanPlaySound && playState)
         {
             return;
         }
@@ -281,6 +285,8 @@ public class AudioManager : MonoBehaviour
         } else if (type == GameDataType.Sound)
         {
             isCanPlaySound = GameData.Instance.IsCanPlaySounEffect;
+            windAudio.mute = !isCanPlaySound;
+            magmaAudio.mute = !isCanPlaySound;
         }
     }
 

@@ -262,6 +262,14 @@ public class JobTests : GameTest
         Assert.Equal("wind_up", sources[1].clip.name);
         GameData.Instance.IsCanPlayBgm = false;
         Assert.False(sources[0].isPlaying);
+        GameData.Instance.IsCanPlaySounEffect = false;
+        Assert.True(sources[1].mute && sources[2].mute);
+        GameData.Instance.IsCanPlaySounEffect = true;
+        Assert.True(sources[2].isPlaying && !sources[2].mute);
+        AudioManager audio = AudioManager.Instance;
+        LoadSceneManager.Instance.LoadSceneDirect(0);
+        Run("wait 0.1");
+        Assert.Same(audio, Assert.Single(Object.FindObjectsOfType<AudioManager>(true)));
     }
 
     [Fact]

@@ -185,7 +185,7 @@ public class RuleTests : GameTest
         audio.PlaySoundEffect(SoundEffects.Jump);
         audio.PlaySpecialBGM(SoundEffects.Magma, false);
         Assert.Null(sources[3].clip);
-        Assert.True(sources[2].isPlaying);
+        Assert.False(sources[2].isPlaying);
         GameData.Instance.IsCanPlaySounEffect = true;
         audio.PlaySoundEffect(SoundEffects.Jump);
         audio.PlaySoundEffect(SoundEffects.Gold2);

@@ -33,6 +33,10 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
             {
                 go.destroyed = true;
+                foreach (Component c in go.components)
+                {
+                    c.destroyed = true;
+                }
             }
             objects.Clear();
             behaviours.Clear();
@@ -142,7 +146,8 @@ namespace UnityEngine
                 any = false;
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                 {
-                    if (!mb.started && mb.awoken && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
+                    // As in Unity, a script whose object is destroyed before its first frame (in Awake, say) never starts.
+                    if (!mb.started && mb.awoken && !mb.destroyed && !pendingDestroy.Contains(mb.gameObject) && mb.enabled && mb.gameObject.activeInHierarchy)
                     {
                         mb.started = true;
                         any = true;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's renderers, materials, textures, particles, audio and animation: each keeps
-// its state (enabled, materials, texture, colour, offset, playing, clip, volume, loop, pitch) and
-// nothing is drawn or heard. Animator plays the clip the host's controller gives a trigger and sends
-// the clip's animation events to the object's scripts when their time comes.
+// its state (enabled, materials, texture, colour, offset, playing, clip, volume, loop, mute,
+// pitch) and nothing is drawn or heard. Animator plays the clip the host's controller gives a
+// trigger and sends the clip's animation events to the object's scripts when their time comes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,6 +94,7 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
+        public bool mute;
         [NonSerialized] private bool playing;
 
         public bool isPlaying { get { return playing; } }
