@@ -50,6 +50,7 @@ public class CameraController : MonoBehaviour {
     {
         if (!startCamera)
         {         
+            isNeedCameraFollowTwo = false;
             return;
         }
         StopTween();
@@ -85,7 +86,7 @@ public class CameraController : MonoBehaviour {
             Vector3 deltaVec = (player2.position - player_pos_ori) * ratio * 1;
             float z0 = stand_Vec3.z + deltaVec.z;
             float x0 = deltaVec.z / z_fix * x_fix + stand_Vec3.x;
-            if (z0<1||x_fix<-21)
+            if (z0<1||x0<-21)
             {
                 return;
             }
