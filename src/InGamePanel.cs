@@ -212,6 +212,7 @@ public class InGamePanel : MonoBehaviour {
     {
         coinNum += num;
         coinAllNum += num;
+        coinLabel.text = coinAllNum.ToString();
     }
 
 

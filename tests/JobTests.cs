@@ -103,8 +103,10 @@ public class JobTests : GameTest
     public void Job06CoinsAddToTheRunAndABigCoinFromTheFrontKnocksThePlayerBack()
     {
         StartRun();
+        Assert.Contains("InGamePanel/coinLabel: \"50\"", Run("show"));
         Run("touch Gold1");
         Assert.NotNull(GameObject.Find("coinAniPrefab(Clone)"));
+        Assert.Contains("InGamePanel/coinLabel: \"51\"", Run("show"));
         Run("touch Gold2");
         Assert.True(Get<Rigidbody>("player").velocity.z < 0);
         Assert.Contains("nothing is named", Run("wait 0.7", "find exploreGold2Effect(Clone)"));
