@@ -133,6 +133,7 @@ public class JobTests : GameTest
         StartRun();
         Run("down", "wait 1.5", "up", "touch Gold1", "touch Thorn");
         Assert.Equal(2, GameController.Instance.GameState);
+        Assert.DoesNotContain("A_结束位置", Run("touch Thorn", "touch Magmat"));
         Assert.False(Obj("ropeDownRopeRender").GetComponent<RopeRenderer>().enabled);
         Assert.DoesNotContain("[InGamePanel]", Run("wait 0.4", "show"));
         string over = Run("wait 1.2", "show");
