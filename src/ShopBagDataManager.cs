@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -121,7 +122,7 @@ public class ShopDataManager
                     t.PrefabName = Data.GetAttribute("PrefabName");
                     t.ShopType = int.Parse(Data.GetAttribute("ShopType"));
                     t.GoodNum = int.Parse(Data.GetAttribute("GoodNum"));
-                    t.Price = float.Parse(Data.GetAttribute("Price"));
+                    t.Price = float.Parse(Data.GetAttribute("Price"), CultureInfo.InvariantCulture);
                     t.Iap = Data.GetAttribute("Iap");
 
                     // For duplicate IDs the first entry wins. Reloads never overwrite cached

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -191,6 +192,16 @@ public class PartTests : IDisposable
         Assert.Equal(0, skins.GetData(1, 0).SkinType);
         Assert.Equal(6, skins.m_SkinDataDic.Count);
         Assert.Equal(0, new ShopDataManager().GetData(1, 0).ShopType);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(2.99f, new ShopDataManager().GetData(1, 0).Price);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         string config = Path.Combine(AppContext.BaseDirectory, "Resources", "Config");
         File.WriteAllText(Path.Combine(config, "TestDuplicate.xml"),
