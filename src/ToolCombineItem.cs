@@ -186,7 +186,7 @@ public class ToolCombineItem : MonoBehaviour {
 
     /// <summary>
     /// Fixed speed of 15 units per second toward the target. Coins destroyed after pickup turn into
-    /// null and are skipped. Translate works in local space, so the rotation from ObstacleAni can
+    /// null and are skipped. The move is in world space, so the rotation from ObstacleAni does not
     /// bend the path.
     /// </summary>
     void PlayMagnetAni() {
@@ -195,7 +195,7 @@ public class ToolCombineItem : MonoBehaviour {
                 Vector3 dirVetor = magnet_target_point_trans.position - coin_magnet_trans_list[i].position;
                 // Nothing stops the coin at the target, so it can overshoot and jitter once it
                 // arrives.
-                coin_magnet_trans_list[i].Translate(dirVetor.normalized * moveSpeed * Time.deltaTime);
+                coin_magnet_trans_list[i].Translate(dirVetor.normalized * moveSpeed * Time.deltaTime, Space.World);
             }
         }
     }

@@ -49,6 +49,23 @@ public class PowerUpTests : GameTest
     }
 
     [Fact]
+    public void MagnetPullsTheSpinningCoinsOfATouchedPieceToThePlayer()
+    {
+        StartRun();
+        Transform player = Obj("player").transform;
+        RoadItem piece = Nearest("Tool_Magnet").parent.parent.parent.GetComponent<RoadItem>();
+        Transform[] coins = piece.GetComponentsInChildren().Where(t => t.tag == "Gold1").ToArray();
+        Assert.NotEmpty(coins);
+        Run("down");
+        while (player.position.y < piece.transform.position.y)
+        {
+            Host.Wait(GameHost.FrameTime);
+        }
+        Run("up", "touch Tool_Magnet", "touch Building", "wait 1.5");
+        Assert.All(coins, t => Assert.True(t == null));
+    }
+
+    [Fact]
     public void BombBurstsTheThornsOfItsPieceAndThePieceBefore()
     {
         StartRun();

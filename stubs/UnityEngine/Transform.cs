@@ -1,5 +1,5 @@
 // Stand-in for Unity's Transform: the hierarchy and its math through the parents' position,
-// rotation and scale, local Translate and Rotate, and lookups of children.
+// rotation and scale, Translate (local or world) and local Rotate, and lookups of children.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,6 +129,14 @@ namespace UnityEngine
             position += rotation * translation;
         }
 
+        /// <summary>
+        /// Space.World moves along the world axes; Space.Self as Translate(translation).
+        /// </summary>
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.World ? translation : rotation * translation;
+        }
+
         public void Rotate(Vector3 eulers)
         {
             localRot = localRot * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
@@ -175,5 +183,11 @@ namespace UnityEngine
         {
             return children.GetEnumerator();
         }
+    }
+
+    public enum Space
+    {
+        World = 0,
+        Self = 1,
     }
 }
