@@ -4,8 +4,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lays out the road one group at a time, roughly one group per second, and keeps every placed
-/// piece in roadList so the oldest pieces can be removed first.
+/// Lays out the road one group at a time: one at start, one a second later, then one each time
+/// the player reaches a new group's signs. Every placed piece is kept in roadList so the oldest
+/// pieces can be removed first.
 /// </summary>
 public class GeneratePath : MonoBehaviour
 {
