@@ -373,11 +373,12 @@ public class GameData : MonoBehaviour {
             SaveClothLockListData();
         }
         else
-       if (strs.Length == num)
         {
+            // A save from a catalogue of another size keeps the entries that still fit; items
+            // added since start locked.
             for (int i = 0; i < num; i++)
             {
-                cloth_lock_list.Add(int.Parse(strs[i]));
+                cloth_lock_list.Add(i < strs.Length ? int.Parse(strs[i]) : 0);
             }
         }
         return cloth_lock_list;
@@ -403,11 +404,12 @@ public class GameData : MonoBehaviour {
             SaveRopeLockListData();
         }
         else
-        if (strs.Length == num)
         {
+            // A save from a catalogue of another size keeps the entries that still fit; items
+            // added since start locked.
             for (int i = 0; i < num; i++)
             {
-                rope_lock_list.Add(int.Parse(strs[i]));
+                rope_lock_list.Add(i < strs.Length ? int.Parse(strs[i]) : 0);
             }
         }
         return rope_lock_list;

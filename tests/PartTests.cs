@@ -262,9 +262,13 @@ public class PartTests : IDisposable
         Assert.Equal(1, loaded.IsFirstPlayGame);
 
         PlayerPrefs.SetString("GameMainData", "1/2/3");
+        PlayerPrefs.SetString("Cloth_LockInfoID", "1/0/1");
+        PlayerPrefs.SetString("Rope_LockInfoID", "1/0/0/0/0/0/0/0/0/0/1/1");
         Engine.Reset();
         Application.persistentDataPath = folder;
         GameData refused = NewGameData();
+        Assert.Equal(new List<int> { 1, 0, 1, 0, 0, 0 }, refused.AnalysisClothLockData(6));
+        Assert.Equal(10, refused.AnalysisRopeLockData(10).Count);
         Assert.Equal(0, refused.CoinAllNum);
         Assert.Equal("1/2/3", PlayerPrefs.GetString("GameMainData"));
         Assert.Contains("数据有误", output.ToString());
