@@ -442,8 +442,8 @@ public class PlayerController1 : MonoBehaviour
                 {
                     return;
                 }
-                // A spare heart absorbs the hit: it is spent and the pop state ends, and the run
-                // continues.
+                // A spare heart absorbs the hit: it is spent, the pop state ends with the limit back
+                // in place, and the run continues.
                 if (currentHeartNum > 0)
                 {
                     audioInstance.PlaySoundEffect(SoundEffects.HeartRevive);
@@ -455,7 +455,11 @@ public class PlayerController1 : MonoBehaviour
                         trans.GetChild(0).parent = trans.parent;
                         trans.gameObject.SetActive(false);
                     }
-                    isInTool_Pop = false;
+                    if (isInTool_Pop)
+                    {
+                        currentPopNum = 0;
+                        ResetLimitTrans();
+                    }
                     return;
                 }
                 // Death path: power-ups are cleared and the input flags reset, so a revive starts
@@ -494,7 +498,11 @@ public class PlayerController1 : MonoBehaviour
                 {
                     currentHeartNum--;
                     InGamePanel.Instance.OnClickUseOneHeart();
-                    isInTool_Pop = false;
+                    if (isInTool_Pop)
+                    {
+                        currentPopNum = 0;
+                        ResetLimitTrans();
+                    }
                     rigi.isKinematic = true;
                     PlayAcceleEffect(true);
                     BuildMove.Instance.StartAndStopMove(7);

@@ -80,11 +80,20 @@ public class PowerUpTests : GameTest
     }
 
     [Fact]
-    public void PopMovesTheLimitBackForFourBounces()
+    public void PopMovesTheLimitBackForFourBouncesAndAHeartSpentOnAThornEndsIt()
     {
         StartRun();
         Transform limit = Obj("limitTrans").transform;
         float start = limit.position.z;
+        Transform pop = Nearest("Tool_Pop");
+        Object.Instantiate(pop.gameObject, pop.parent);
+        ToolCombineItem empty = Obj("pathManagerAllTrans").GetComponentsInChildren().Select(t => t.GetComponent<ToolCombineItem>())
+            .First(c => c != null && c.transform.GetChild(0).childCount == 0);
+        empty.InitTool(GeneratePath.Instance.obstacle_list[0], 1);
+        Run("touch Tool_Pop", "touch Building", "wait 0.6", "touch Building", "wait 0.6", "touch Life", "wait 0.2", "touch Thorn");
+        Assert.Equal(1, GameController.Instance.GameState);
+        Assert.Equal(start, limit.position.z, 3);
+
         Run("touch Tool_Pop");
         Assert.Equal(start - 2.4f, limit.position.z, 3);
         for (int i = 0; i < 3; i++)
