@@ -146,7 +146,8 @@ namespace UnityEngine
                 any = false;
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                 {
-                    // As in Unity, a script whose object is destroyed before its first frame (in Awake, say) never starts.
+                    // As in Unity, a script whose object is destroyed before its first frame (in
+                    // Awake, say) never starts.
                     if (!mb.started && mb.awoken && !mb.destroyed && !pendingDestroy.Contains(mb.gameObject) && mb.enabled && mb.gameObject.activeInHierarchy)
                     {
                         mb.started = true;

@@ -130,11 +130,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Space.World moves along the world axes; Space.Self as Translate(translation).
+        /// Moves along the world axes: Space.World, the one space the scripts pass.
         /// </summary>
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.World ? translation : rotation * translation;
+            position += translation;
         }
 
         public void Rotate(Vector3 eulers)
@@ -188,6 +188,5 @@ namespace UnityEngine
     public enum Space
     {
         World = 0,
-        Self = 1,
     }
 }
