@@ -126,13 +126,13 @@ public class SetPanel : MonoBehaviour
                 }
                 else
                 {
+                    currentSoundValue = temp;
                     if (!isCanPlaySound)
                     {
                         OnClickSoundBtn();
                     }
                 }
                 AudioManager.Instance.ChangeSoundVolum(temp);
-                currentSoundValue = temp;
                 break;
             default:
                 float temp2 = volumSlider_music.value;
@@ -145,13 +145,13 @@ public class SetPanel : MonoBehaviour
                 }
                 else
                 {
+                    currentMusicValue = temp2;
                     if (!isCanPlayMusic)
                     {
                         OnClickMusicBtn();
                     }
                 }
                 AudioManager.Instance.ChangeMusicVolum(temp2);
-                currentMusicValue = temp2;
                 break;
         }
     }
@@ -172,10 +172,11 @@ public class SetPanel : MonoBehaviour
         if (isCanPlayMusic)
         {
             volumSlider_music.value = currentMusicValue;
+            AudioManager.Instance.ChangeMusicVolum(currentMusicValue);
         }
         else
         {
-            currentMusicValue = volumSlider_music.value;
+            currentMusicValue = volumSlider_music.value > 0 ? volumSlider_music.value : currentMusicValue;
             volumSlider_music.value = 0;
         }
         GameData.Instance.IsCanPlayBgm = isCanPlayMusic;
@@ -191,10 +192,11 @@ public class SetPanel : MonoBehaviour
         if (isCanPlaySound)
         {
             volumSlider_sound.value = currentSoundValue;
+            AudioManager.Instance.ChangeSoundVolum(currentSoundValue);
         }
         else
         {
-            currentSoundValue = volumSlider_sound.value;
+            currentSoundValue = volumSlider_sound.value > 0 ? volumSlider_sound.value : currentSoundValue;
             volumSlider_sound.value = 0;
             
         }
