@@ -163,7 +163,7 @@ public class PlayerController1 : MonoBehaviour
         isNeedCheckGenerate = false;
         GameController.Instance.GameStateEvent += HandleGameStateChangeEvent;
 
-        oriVec_LimitTrans = limitTrans.position;
+        oriVec_LimitTrans = limitTrans.localPosition;
         dis_tool_door = GameController.Instance.dis_tool_door;
         dunTool_time = GameController.Instance.dunTool_time;
         magnetTool_time = GameController.Instance.magnetTool_time;
@@ -835,15 +835,20 @@ public class PlayerController1 : MonoBehaviour
 
     private void TriggerTool_Pop()
     {
+        // The pop power-up moves the limit back by limitMoveDis for popCalNum bounces, counted anew
+        // when a second pop comes during the first; ResetLimitTrans restores the position saved in
+        // Start.
+        if (!isInTool_Pop)
+        {
+            limitTrans.position += Vector3.back * limitMoveDis;
+        }
         isInTool_Pop = true;
-        // The pop power-up moves the limit back by limitMoveDis for popCalNum bounces;
-        // ResetLimitTrans restores the position saved in Start.
-        limitTrans.position += Vector3.back * limitMoveDis;
+        currentPopNum = 0;
     }
 
     private void ResetLimitTrans()
     {
-        limitTrans.position = oriVec_LimitTrans;
+        limitTrans.localPosition = oriVec_LimitTrans;
         isInTool_Pop = false;
     }
 

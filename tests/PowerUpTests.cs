@@ -87,6 +87,7 @@ public class PowerUpTests : GameTest
         float start = limit.position.z;
         Transform pop = Nearest("Tool_Pop");
         Object.Instantiate(pop.gameObject, pop.parent);
+        Object.Instantiate(pop.gameObject, pop.parent);
         ToolCombineItem empty = Obj("pathManagerAllTrans").GetComponentsInChildren().Select(t => t.GetComponent<ToolCombineItem>())
             .First(c => c != null && c.transform.GetChild(0).childCount == 0);
         empty.InitTool(GeneratePath.Instance.obstacle_list[0], 1);
@@ -96,13 +97,18 @@ public class PowerUpTests : GameTest
 
         Run("touch Tool_Pop");
         Assert.Equal(start - 2.4f, limit.position.z, 3);
+        // A second pop during the first keeps the limit where it is and counts four bounces anew.
+        Run("touch Building", "wait 0.6", "touch Tool_Pop");
+        Assert.Equal(start - 2.4f, limit.position.z, 3);
         for (int i = 0; i < 3; i++)
         {
             Run("touch Building", "wait 0.6");
         }
         Assert.Equal(start - 2.4f, limit.position.z, 3);
-        Run("touch Building", "wait 0.6");
+        // The limit climbs with the rig, and is put back at its place on it.
+        Run("down", "wait 1", "up", "touch Building", "wait 0.6");
         Assert.Equal(start, limit.position.z, 3);
+        Assert.Equal(BuildMove.Instance.transform.position.y, limit.position.y, 3);
     }
 
     [Fact]
