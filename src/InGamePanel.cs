@@ -290,11 +290,12 @@ public class InGamePanel : MonoBehaviour {
         else
         {//是心的位置
             //如果第一次显示
-            if (heartList.Count == 0)//还没有初始化过
+            if (!currentContainerList.Contains(containerList[toolIndex]))//还不在当前列表中
             {
                 containerList[toolIndex].localPosition = startPos - Vector3.up * currentContainerList.Count * containerList[toolIndex].GetComponent<UIWidget>().height;
-                // The heart slot is added only when empty. It goes to the front of the stack, and
-                // the rest move down in InitHeart_New.
+                // The heart slot is added only when it is not in the stack, also after the panel
+                // was hidden with hearts left. It goes to the front, and the rest move down in
+                // InitHeart_New.
                 currentContainerList.Insert(0, containerList[toolIndex]);
             }
             InitHeart_New();
