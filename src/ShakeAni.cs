@@ -23,12 +23,17 @@ public class ShakeAni : MonoBehaviour {
     {
         StartCoroutine(WaitPlayAni());
     }
+    private void OnDisable()
+    {
+        transform.DORewind();
+        transform.DOKill();
+    }
     IEnumerator WaitPlayAni()
     {
         yield return new WaitForSeconds(ranTime);
         if (isAllwaysRotate)
         {
-            transform.DOShakeRotation(shakeTime, shakeVec, 10, 90, true).SetLoops(100);
+            transform.DOShakeRotation(shakeTime, shakeVec, 10, 90, true).SetLoops(-1);
         }
         else
         {

@@ -257,6 +257,26 @@ namespace DG.Tweening
             });
         }
 
+        /// <summary>
+        /// Puts the target's started tweens back on their start values. Unlike DOTween it does not
+        /// pause them, so they play again from the start; the scripts kill them straight after.
+        /// </summary>
+        public static int DORewind(this Transform target)
+        {
+            int count = 0;
+            foreach (Tween tween in DOTween.active)
+            {
+                Tweener tweener = tween as Tweener;
+                if (tweener != null && tweener.begun && ReferenceEquals(tweener.target, target))
+                {
+                    tweener.apply(0);
+                    tweener.Restart();
+                    count++;
+                }
+            }
+            return count;
+        }
+
         public static int DOKill(this Transform target)
         {
             return DOTween.Kill(target);
