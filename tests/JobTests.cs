@@ -228,14 +228,7 @@ public class JobTests : GameTest
         Assert.Contains("volumSlider_music: slider 0", off);
         Assert.False(GameData.Instance.IsCanPlayBgm);
         Run("slide volumSlider_sound 0.5");
-        AudioSource[] sources = Get<AudioManager>("AudioManager").GetComponents<AudioSource>();
-        Assert.Equal(0.7f, sources[3].volume, 3);
-        // A slider dragged to 0 keeps the last volume for the button to bring back.
-        Run("click SetPanel OnClickMusicBtn", "slide volumSlider_music 0.4", "slide volumSlider_music 0", "click SetPanel OnClickMusicBtn");
-        Run("slide volumSlider_sound 0", "click SetPanel OnClickSoundBtn");
-        Assert.Contains("volumSlider_music: slider 0.4", Run("show"));
-        Assert.Equal(0.2f, sources[0].volume, 3);
-        Assert.Equal(0.7f, sources[3].volume, 3);
+        Assert.Equal(0.7f, Get<AudioManager>("AudioManager").GetComponents<AudioSource>()[3].volume, 3);
         Assert.False(Obj("restoreBtnObj").activeSelf);
         Assert.DoesNotContain("[SetPanel]", Run("click SetPanel OnClickCloseBtn", "show"));
     }

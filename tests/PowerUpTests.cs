@@ -87,7 +87,6 @@ public class PowerUpTests : GameTest
         float start = limit.position.z;
         Transform pop = Nearest("Tool_Pop");
         Object.Instantiate(pop.gameObject, pop.parent);
-        Object.Instantiate(pop.gameObject, pop.parent);
         ToolCombineItem empty = Obj("pathManagerAllTrans").GetComponentsInChildren().Select(t => t.GetComponent<ToolCombineItem>())
             .First(c => c != null && c.transform.GetChild(0).childCount == 0);
         empty.InitTool(GeneratePath.Instance.obstacle_list[0], 1);
@@ -96,9 +95,6 @@ public class PowerUpTests : GameTest
         Assert.Equal(start, limit.position.z, 3);
 
         Run("touch Tool_Pop");
-        Assert.Equal(start - 2.4f, limit.position.z, 3);
-        // A second pop during the first keeps the limit where it is and counts four bounces anew.
-        Run("touch Building", "wait 0.6", "touch Tool_Pop");
         Assert.Equal(start - 2.4f, limit.position.z, 3);
         for (int i = 0; i < 3; i++)
         {

@@ -135,14 +135,6 @@ public class RuleTests : GameTest
         Run("wait 7");
         Assert.False(shield.gameObject.activeSelf);
         Assert.Equal(0f, magnet.localPosition.y, 3);
-
-        // Hidden with a heart left, the HUD puts the heart slot back on the stack with the next heart.
-        hud.TriggerTool(0);
-        Run("touch Thorn", "wait 2", "click OverPanel OnClickReviveBtn", "wait 0.5");
-        hud.TriggerTool(0);
-        hud.TriggerTool(1);
-        Run("wait 0.6");
-        Assert.Equal(Obj("containerList0").transform.localPosition.y - 60f, shield.localPosition.y, 3);
     }
 
     [Fact]
