@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using PrinoDex.Utilities;
 
 /// <summary>
@@ -8,8 +7,6 @@ using PrinoDex.Utilities;
 /// </summary>
 public class CheckBgPos : MonoBehaviour
 {
-    private static Dictionary<string, int> lq;
-
 	void Start ()
     {
 		

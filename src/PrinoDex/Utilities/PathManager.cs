@@ -56,7 +56,6 @@ namespace PrinoDex.Utilities
             // Loop guard. If 2*nv passes clip no ear (degenerate or self-intersecting input), the
             // triangles found so far are returned.
             int count = 2 * nv;
-            int count2 = 0;
 
             for (int m = 0, v = nv - 1; nv > 2;)
             {
