@@ -90,7 +90,7 @@ public class CameraController : MonoBehaviour {
             {
                 return;
             }
-            transform.position = new Vector3(x0, (float)transform.position.y, z0);
+            transform.position = new Vector3(x0, transform.position.y, z0);
         }
 
     }
@@ -99,14 +99,14 @@ public class CameraController : MonoBehaviour {
         Vector3 deltaVec = (player2.position - player_pos_ori) * ratio * 1;
         if (deltaVec.z > 0)
         {
-            transform.position = new Vector3(stand_Vec3.x, (float)transform.position.y, stand_Vec3.z);
+            transform.position = new Vector3(stand_Vec3.x, transform.position.y, stand_Vec3.z);
             isNeedCameraFollowTwo = false; isInitData = true;
             return;
         }
         float z0 = stand_Vec3.z + deltaVec.z;
 
         float x0 = deltaVec.z / z_fix * x_fix + stand_Vec3.x;
-        transform.position = new Vector3(x0, (float)transform.position.y, z0);
+        transform.position = new Vector3(x0, transform.position.y, z0);
 
         
     }

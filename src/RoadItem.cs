@@ -108,7 +108,7 @@ public class RoadItem : MonoBehaviour
         if (obstacle != null)
         {
 
-            GameObject obstacleObj = GameObject.Instantiate(obstacle) as GameObject;
+            GameObject obstacleObj = GameObject.Instantiate(obstacle);
             Transform obstacleTransform = null;
             if (obstacleObj != null)
             {
@@ -157,7 +157,7 @@ public class RoadItem : MonoBehaviour
 
         for (int i = 0; i < length; i++)
         {
-            GameObject obstacleObj = GameObject.Instantiate(pre_prefab[i]) as GameObject;
+            GameObject obstacleObj = GameObject.Instantiate(pre_prefab[i]);
          
             obstacle_lst.Add(obstacleObj);
             Transform obstacleTransform = null;

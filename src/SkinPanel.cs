@@ -163,7 +163,7 @@ public class SkinPanel : MonoBehaviour
             }
             else
             {
-                objClone = Instantiate(clothItemObj) as GameObject;
+                objClone = Instantiate(clothItemObj);
             }
 
             if (objClone != null)
@@ -210,7 +210,7 @@ public class SkinPanel : MonoBehaviour
             }
             else
             {
-                objClone = Instantiate(ropeItemObj) as GameObject;
+                objClone = Instantiate(ropeItemObj);
             }
 
             if (objClone != null)
