@@ -43,8 +43,7 @@ public class SkinItem : MonoBehaviour
     /// </summary>
     public void Init(SkinData data)
     {
-        int skinType = data.SkinType;
-        this.skinType = skinType;
+        skinType = data.SkinType;
         id = data.ID;
 
         skinIcon.spriteName = data.PrefabName;

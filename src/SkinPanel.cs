@@ -168,17 +168,16 @@ public class SkinPanel : MonoBehaviour
 
             if (objClone != null)
             {
-                var temp = UIEventListener.Get(objClone);
-                temp.onClick += HandleClickEvent;
+                UIEventListener.Get(objClone).onClick += HandleClickEvent;
 
-                Transform objNull = objClone.transform;
+                Transform itemTrans = objClone.transform;
 
-                objNull.parent = clothGrid.transform;
+                itemTrans.parent = clothGrid.transform;
 
                 // Reparenting under the grid can change the scale, so reset it to 1.
-                objNull.localScale = Vector3.one;
+                itemTrans.localScale = Vector3.one;
 
-                SkinItem scriptPointer = objNull.GetComponent<SkinItem>();
+                SkinItem scriptPointer = itemTrans.GetComponent<SkinItem>();
 
                 if (scriptPointer != null)
                 {
@@ -215,16 +214,15 @@ public class SkinPanel : MonoBehaviour
 
             if (objClone != null)
             {
-                var temp = UIEventListener.Get(objClone);
-                temp.onClick += HandleClickEvent;
+                UIEventListener.Get(objClone).onClick += HandleClickEvent;
 
-                Transform objNull = objClone.transform;
+                Transform itemTrans = objClone.transform;
 
-                objNull.parent = ropeGrid.transform;
+                itemTrans.parent = ropeGrid.transform;
 
-                objNull.localScale = Vector3.one;
+                itemTrans.localScale = Vector3.one;
 
-                SkinItem scriptPointer = objNull.GetComponent<SkinItem>();
+                SkinItem scriptPointer = itemTrans.GetComponent<SkinItem>();
 
                 if (scriptPointer != null)
                 {
