@@ -29,15 +29,15 @@ public class SetPanel : MonoBehaviour
             musicSprite.transform.localPosition -= Vector3.up * 49;
             restoreBtnObj.SetActive(false);
         }
-        UIEventListener.Get(sliderBar_sound).onPress += HandleScrollSliderBar1;
-        UIEventListener.Get(sliderBar_sound).onDragStart += HandleScrollSliderBar2;
-        UIEventListener.Get(sliderBar_sound).onDrag += HandleScrollSliderBar3;
-        UIEventListener.Get(sliderBar_sound).onHover += HandleScrollSliderBar4;
+        UIEventListener.Get(sliderBar_sound).onPress += HandleSoundSliderPress;
+        UIEventListener.Get(sliderBar_sound).onDragStart += HandleSoundSliderDragStart;
+        UIEventListener.Get(sliderBar_sound).onDrag += HandleSoundSliderDrag;
+        UIEventListener.Get(sliderBar_sound).onHover += HandleSoundSliderHover;
 
-        UIEventListener.Get(sliderBar_music).onPress += HandleScrollSliderBar5;
-        UIEventListener.Get(sliderBar_music).onDragStart += HandleScrollSliderBar6;
-        UIEventListener.Get(sliderBar_music).onDrag += HandleScrollSliderBar7;
-        UIEventListener.Get(sliderBar_music).onHover += HandleScrollSliderBar8;
+        UIEventListener.Get(sliderBar_music).onPress += HandleMusicSliderPress;
+        UIEventListener.Get(sliderBar_music).onDragStart += HandleMusicSliderDragStart;
+        UIEventListener.Get(sliderBar_music).onDrag += HandleMusicSliderDrag;
+        UIEventListener.Get(sliderBar_music).onHover += HandleMusicSliderHover;
 
         isCanPlayMusic = GameData.Instance.IsCanPlayBgm;
         isCanPlaySound = GameData.Instance.IsCanPlaySounEffect;
@@ -71,42 +71,42 @@ public class SetPanel : MonoBehaviour
     /// sound Press事件
     /// </summary>
     /// <param name="obj">触发对象</param>
-    /// <param name="delta">顺逆</param>
-    public void HandleScrollSliderBar1(GameObject obj, bool delta)
+    /// <param name="isPressed">按下或抬起</param>
+    public void HandleSoundSliderPress(GameObject obj, bool isPressed)
     {
         ChangeVolum(1);
     }
 
-    public void HandleScrollSliderBar3(GameObject obj, Vector2 delta)
+    public void HandleSoundSliderDrag(GameObject obj, Vector2 delta)
     {
         ChangeVolum(1);
     }
 
-    public void HandleScrollSliderBar2(GameObject obj)
+    public void HandleSoundSliderDragStart(GameObject obj)
     {
         ChangeVolum(1);
     }
 
-    public void HandleScrollSliderBar4(GameObject obj, bool ji)
+    public void HandleSoundSliderHover(GameObject obj, bool isOver)
     {
         ChangeVolum(1);
     }
 
-    public void HandleScrollSliderBar5(GameObject obj, bool delta)
+    public void HandleMusicSliderPress(GameObject obj, bool isPressed)
     {
         ChangeVolum(2);
     }
 
-    public void HandleScrollSliderBar7(GameObject obj, Vector2 delta)
+    public void HandleMusicSliderDrag(GameObject obj, Vector2 delta)
     {
         ChangeVolum(2);
     }
 
-    public void HandleScrollSliderBar6(GameObject obj)
+    public void HandleMusicSliderDragStart(GameObject obj)
     {
         ChangeVolum(2);
     }
-    public void HandleScrollSliderBar8(GameObject obj, bool ji)
+    public void HandleMusicSliderHover(GameObject obj, bool isOver)
     {
         ChangeVolum(2);
     }
