@@ -178,23 +178,23 @@ public class AudioManager : MonoBehaviour
         float pitch = 1f;
         // The per-clip factor trims loud clips. For example, a jump at volume 1 plays at 0.08 ×
         // 1.4 = 0.112.
-        float end = 1;
+        float clipVolume = 1;
         switch (soundEffect)
         {
             case SoundEffects.ClickBtn:
                 clip = clickBtn;
-                end = 0.4f;
+                clipVolume = 0.4f;
                 break;
             case SoundEffects.Get_Coin:
                 clip = get_coin;
-                end = 0.8f;
+                clipVolume = 0.8f;
                 break;
             case SoundEffects.Gold2:
                 clip = gold2;
                 break;
             case SoundEffects.Jump:
                 clip = jump;
-                end = 0.08f;
+                clipVolume = 0.08f;
                 break;
             case SoundEffects.Magma:
                 clip = magma;
@@ -207,7 +207,7 @@ public class AudioManager : MonoBehaviour
                 break;
             case SoundEffects.GetTool:
                 clip = get_tool;
-                end = 0.34f;
+                clipVolume = 0.34f;
                 break;
             case SoundEffects.HeartRevive:
                 clip = heartRevive;
@@ -222,7 +222,7 @@ public class AudioManager : MonoBehaviour
         // off the oldest one.
         this.soundEffectsAudio[nextSoundEffectsAudioIndex].pitch = pitch;
         this.soundEffectsAudio[nextSoundEffectsAudioIndex].clip = clip;
-        this.soundEffectsAudio[nextSoundEffectsAudioIndex].volume = end * soundEffectsVolume * soundAudioDefaultScaler;
+        this.soundEffectsAudio[nextSoundEffectsAudioIndex].volume = clipVolume * soundEffectsVolume * soundAudioDefaultScaler;
         this.soundEffectsAudio[nextSoundEffectsAudioIndex].Play();
         nextSoundEffectsAudioIndex = (nextSoundEffectsAudioIndex + 1) % this.soundEffectsAudio.Length;
     }
