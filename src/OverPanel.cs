@@ -163,7 +163,7 @@ public class OverPanel : MonoBehaviour
     {
         if (type == CallBackType.VedioRevive)
         {
-            GameController.Instance.GameState = 1;
+            GameController.Instance.GameState = GameState.Enter;
             GameController.Instance.Revive();
             currentReviveNum--;
             GameBridge.Instance.OnClickTriggerEvent("D_视频_复活_播放成功",string.Empty);
