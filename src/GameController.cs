@@ -234,13 +234,13 @@ public class GameController : MonoBehaviour
         }
     }
     //场景特效变化
-    public void ChangeSceneEffect(int type, bool isHideState)
+    public void ChangeSceneEffect(int type, bool isShowState)
     {
         switch (type)
         {
             case 1:
-                sceneEffectList[0].SetActive(isHideState);
-                if (isHideState)
+                sceneEffectList[0].SetActive(isShowState);
+                if (isShowState)
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Up, true);
                 }
@@ -250,7 +250,7 @@ public class GameController : MonoBehaviour
                 }
                 break;
             case 2:
-                if (isHideState)
+                if (isShowState)
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Up, true);
                 }
@@ -258,10 +258,10 @@ public class GameController : MonoBehaviour
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Up, false);
                 }
-                sceneEffectList[1].SetActive(isHideState);
+                sceneEffectList[1].SetActive(isShowState);
                 break;
             case 3:
-                if (isHideState)
+                if (isShowState)
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Up, true);
                 }
@@ -269,10 +269,10 @@ public class GameController : MonoBehaviour
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Up, false);
                 }
-                sceneEffectList[2].SetActive(isHideState);
+                sceneEffectList[2].SetActive(isShowState);
                 break;
             case 4:
-                if (isHideState)
+                if (isShowState)
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Down, true);
                 }
@@ -280,10 +280,10 @@ public class GameController : MonoBehaviour
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Down, false);
                 }
-                sceneEffectList[3].SetActive(isHideState);
+                sceneEffectList[3].SetActive(isShowState);
                 break;
             case 5:
-                if (isHideState)
+                if (isShowState)
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Down, true);
                 }
@@ -291,7 +291,7 @@ public class GameController : MonoBehaviour
                 {
                     AudioManager.Instance.PlaySpecialBGM(SoundEffects.Wind_Down, false);
                 }
-                sceneEffectList[4].SetActive(isHideState);
+                sceneEffectList[4].SetActive(isShowState);
                 break;
         }
     }

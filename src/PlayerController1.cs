@@ -955,9 +955,9 @@ public class PlayerController1 : MonoBehaviour
         playerAni.SetTrigger("Tri_Idle");
     }
 
-    public void PlayStandEffect(bool isHide)
+    public void PlayStandEffect(bool isShow)
     {
-        standEffect.SetActive(isHide);
+        standEffect.SetActive(isShow);
     }
 
     public void PlayBounceUpEffect()

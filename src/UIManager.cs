@@ -194,9 +194,9 @@ public class UIManager : MonoBehaviour
 
 
     //处理返回按钮
-    private GameObject HandleBtn(Transform panelTrans,bool isBtn)
+    private GameObject HandleBtn(Transform panelTrans,bool isActive)
     {
-        // isBtn is the active state given to the button named "BtnReturn".
+        // Sets the button named "BtnReturn" to isActive.
         Transform tempBtn = StringManager.FindChildByName(panelTrans,"BtnReturn");
 
         if (tempBtn == null)
@@ -204,17 +204,17 @@ public class UIManager : MonoBehaviour
             return null;
         }
 
-        tempBtn.gameObject.SetActive(isBtn);
+        tempBtn.gameObject.SetActive(isActive);
 
         return tempBtn.gameObject;
     }
 
     //防止界面没返回完就切掉了
-    IEnumerator WaitTimeHide(GameObject panel,bool isBtn)
+    IEnumerator WaitTimeHide(GameObject panel,bool isActive)
     {
         yield return new WaitForSeconds(0.3f);
 
-        panel.SetActive(isBtn);
+        panel.SetActive(isActive);
     }
 
 }
